@@ -108,7 +108,7 @@ namespace RPS_SuperXtremeHDRemix
 
             // Only the background follows the transition alpha; the text is always drawn opaque
             // black.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
             spriteBatch.Begin();
 
