@@ -33,9 +33,20 @@ namespace RPS_SuperXtremeHDRemix.Tests
                 game.RunOneFrame();
                 Manager = game.Components.OfType<ScreenManager>().Single();
                 FirstScreens = Manager.GetScreens();
+                game.Exiting += delegate { exited = true; };
             }
             foreach (GameScreen screen in Manager.GetScreens())
                 Manager.RemoveScreen(screen);
+        }
+
+        static bool exited;
+
+        /// <summary>Whether the game was told to exit: the next frame raises its Exiting event.</summary>
+        internal static bool ExitRequested()
+        {
+            exited = false;
+            game.RunOneFrame();
+            return exited;
         }
 
         internal static GameTime Frame(double seconds)
@@ -61,7 +72,7 @@ namespace RPS_SuperXtremeHDRemix.Tests
             get { return Manager.GetScreens().Last(s => s.ScreenState == ScreenState.TransitionOn || s.ScreenState == ScreenState.Active); }
         }
 
-        internal static InputState Keys(params Keys[] keys)
+        internal static InputState KeysDown(params Keys[] keys)
         {
             InputState input = new InputState();
             for (int i = 0; i < InputState.MaxInputs; i++)
@@ -81,9 +92,14 @@ namespace RPS_SuperXtremeHDRemix.Tests
         {
             foreach (Keys key in keys)
             {
-                Top.HandleInput(Keys(key));
-                Run(0.6);
+                Top.HandleInput(KeysDown(key));
+                Run(0.2);
             }
+        }
+
+        internal static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
 
         internal static T Get<T>(object target, string field)
@@ -101,6 +117,25 @@ namespace RPS_SuperXtremeHDRemix.Tests
 
     public class StartTests
     {
+        [Fact]
+        public void ExitAsksFirstAndQuitsOnlyOnAccept()
+        {
+            Harness.Start();
+            Harness.Manager.AddScreen(new MainMenuScreen(new Rounds()), null);
+            Harness.Run(1);
+
+            Harness.Press(Keys.Escape);
+            Assert.IsType<MessageBoxScreen>(Harness.Top);
+            Harness.Press(Keys.Escape);
+            Assert.IsType<MainMenuScreen>(Harness.Top);
+            Assert.False(Harness.ExitRequested());
+
+            Harness.Press(Keys.Up, Keys.Enter);
+            Assert.IsType<MessageBoxScreen>(Harness.Top);
+            Harness.Press(Keys.Enter);
+            Assert.True(Harness.ExitRequested());
+        }
+
         [Fact]
         public void GameOpensOnTheMainMenu()
         {
