@@ -1061,6 +1061,7 @@ namespace RPS_SuperXtremeHDRemix
 
                         Player1 = RPS.Null;
                         Player2 = RPS.Null;
+                        LocalPlayer1 = RPS.Null;
 
                         Player1Picked = false;
                         Player2Picked = false;
