@@ -49,6 +49,19 @@ namespace RPS_SuperXtremeHDRemix.Tests
             return exited;
         }
 
+        /// <summary>A new main menu, with the entry at that line chosen (-1: none).</summary>
+        internal static void MainMenu(int line)
+        {
+            Start();
+            Manager.AddScreen(new MainMenuScreen(new Rounds()), null);
+            Run(1);
+            if (line < 0)
+                return;
+            for (int i = 0; i < line; i++)
+                Press(Microsoft.Xna.Framework.Input.Keys.Down);
+            Press(Microsoft.Xna.Framework.Input.Keys.Enter);
+        }
+
         internal static GameTime Frame(double seconds)
         {
             TimeSpan elapsed = TimeSpan.FromSeconds(seconds);
@@ -120,10 +133,7 @@ namespace RPS_SuperXtremeHDRemix.Tests
         [Fact]
         public void ExitAsksFirstAndQuitsOnlyOnAccept()
         {
-            Harness.Start();
-            Harness.Manager.AddScreen(new MainMenuScreen(new Rounds()), null);
-            Harness.Run(1);
-
+            Harness.MainMenu(-1);
             Harness.Press(Keys.Escape);
             Assert.IsType<MessageBoxScreen>(Harness.Top);
             Harness.Press(Keys.Escape);

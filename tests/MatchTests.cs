@@ -28,12 +28,7 @@ namespace RPS_SuperXtremeHDRemix.Tests
         /// <summary>Starts a match from the main menu and picks the round count at that menu line.</summary>
         internal static GameplayScreen FromMainMenu(int menuLine, int roundsLine)
         {
-            Harness.Start();
-            Harness.Manager.AddScreen(new MainMenuScreen(new Rounds()), null);
-            Harness.Run(1);
-            for (int i = 0; i < menuLine; i++)
-                Harness.Press(Keys.Down);
-            Harness.Press(Keys.Enter);
+            Harness.MainMenu(menuLine);
             Harness.Run(2);
 
             Assert.IsType<NumRoundsScreen>(Harness.Top);
@@ -113,10 +108,7 @@ namespace RPS_SuperXtremeHDRemix.Tests
         [Fact]
         public void RoundPickerComesBackUntilACountIsChosen()
         {
-            Harness.Start();
-            Harness.Manager.AddScreen(new MainMenuScreen(new Rounds()), null);
-            Harness.Run(1);
-            Harness.Press(Keys.Enter);
+            Harness.MainMenu(0);
             Harness.Run(2);
             Harness.Press(Keys.Escape);
             Harness.Run(1.5);

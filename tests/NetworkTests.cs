@@ -48,10 +48,7 @@ namespace RPS_SuperXtremeHDRemix.Tests
         [Fact]
         public void HostedSessionIsJoinedAndPlaysAMatchWithTheSameResultOnBothSides()
         {
-            Harness.Start();
-            Harness.Manager.AddScreen(new MainMenuScreen(new Rounds()), null);
-            Harness.Run(1);
-            Harness.Press(Keys.Down, Keys.Down, Keys.Enter);
+            Harness.MainMenu(2);
             RunNetwork(1.5);
             Assert.IsType<LobbyScreen>(Harness.Top);
 
@@ -155,10 +152,7 @@ namespace RPS_SuperXtremeHDRemix.Tests
         [Fact]
         public void FailedFindCreateAndJoinShowAnErrorInsteadOfALobby()
         {
-            Harness.Start();
-            Harness.Manager.AddScreen(new MainMenuScreen(new Rounds()), null);
-            Harness.Run(1);
-            Harness.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
+            Harness.MainMenu(3);
             Assert.IsType<NetworkErrorScreen>(Harness.Top);
             Assert.Equal(Resources.ErrorSessionNotFound, Harness.Get<string>(Harness.Top, "message"));
             Harness.Press(Keys.Enter);

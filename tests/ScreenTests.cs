@@ -24,10 +24,7 @@ namespace RPS_SuperXtremeHDRemix.Tests
         [Fact]
         public void AnswerShowsAfterTheDelayAndBothWaysBackReachTheMainMenu()
         {
-            Harness.Start();
-            Harness.Manager.AddScreen(new MainMenuScreen(new Rounds()), null);
-            Harness.Run(1);
-            Harness.Press(Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
+            Harness.MainMenu(4);
             Harness.Run(1);
             Assert.IsType<Magic8BallScreen>(Harness.Top);
 
