@@ -189,9 +189,11 @@ namespace Microsoft.Xna.Framework.Net
                 {
                     Closed = true;
                 }
-                if (received.Count < 4 || received.Count < 4 + BitConverter.ToInt32(received.ToArray(), 0))
+                if (received.Count < 4)
                     return false;
-                int length = BitConverter.ToInt32(received.ToArray(), 0);
+                int length = BitConverter.ToInt32(received.GetRange(0, 4).ToArray(), 0);
+                if (received.Count < 4 + length)
+                    return false;
                 kind = (Kind)received[4];
                 body = received.GetRange(5, length - 1).ToArray();
                 received.RemoveRange(0, 4 + length);
