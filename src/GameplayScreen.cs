@@ -264,10 +264,10 @@ namespace RPS_SuperXtremeHDRemix
                 selectplayers = true;
 
                 // Only when the controlling pad is signed in does it claim Player 1; otherwise
-                // Player 1 is chosen by pressing X in Update. player1index keeps its default value
-                // here even when selectP1 is true.
+                // Player 1 is chosen by pressing X in Update.
                 if (ControllingPlayer.HasValue && Gamer.SignedInGamers[ControllingPlayer.Value] != null)
                 {
+                    player1index = ControllingPlayer.Value;
                     Player1Tag = Gamer.SignedInGamers[(PlayerIndex)ControllingPlayer].Gamertag;
                     GamerProfile p = Gamer.SignedInGamers[(PlayerIndex)ControllingPlayer].GetProfile();
                     Player1Pic = p.GamerPicture;
@@ -713,7 +713,7 @@ namespace RPS_SuperXtremeHDRemix
                         ParticlePosition.X = viewport.Width * 3 / 4;
 
                         smokeplums.AddParticles(ParticlePosition);
-                        RoundLost.Play(ScreenManager.MaxVolume);
+                        RoundWon.Play(ScreenManager.MaxVolume);
 
                     }
 
@@ -725,7 +725,7 @@ namespace RPS_SuperXtremeHDRemix
                         Player1Score++;
                         ParticlePosition.X = viewport.Width * 3 / 4;
                         smokeplums.AddParticles(ParticlePosition);
-                        RoundLost.Play(ScreenManager.MaxVolume);
+                        RoundWon.Play(ScreenManager.MaxVolume);
                     }
 
                     else if (Player1 == RPS.Scissors && Player2 == RPS.Paper)
@@ -736,7 +736,7 @@ namespace RPS_SuperXtremeHDRemix
                         Player1Score++;
                         ParticlePosition.X = viewport.Width * 3 / 4;
                         smokeplums.AddParticles(ParticlePosition);
-                        RoundLost.Play(ScreenManager.MaxVolume);
+                        RoundWon.Play(ScreenManager.MaxVolume);
 
                     }
 

@@ -149,5 +149,24 @@ namespace RPS_SuperXtremeHDRemix.Tests
             Assert.False(Harness.Get<bool>(screen, "Player2Picked"));
             Assert.False(Harness.Get<bool>(screen, "RoundOver"));
         }
+
+        /// <summary>A match chosen on pad Two gives pad Two's hand to Player 1, not pad One's.</summary>
+        [Fact]
+        public void LocalMatchStartedFromPadTwoTakesPlayerOnesHandFromPadTwo()
+        {
+            Harness.MainMenu(-1);
+            Harness.Press(Keys.Down);
+            Harness.Top.HandleInput(Harness.Pad(PlayerIndex.Two, Buttons.A));
+            Harness.Run(2);
+            Harness.Top.HandleInput(Harness.Pad(PlayerIndex.Two, Buttons.A));
+            Harness.Run(1);
+            GameplayScreen screen = Harness.Manager.GetScreens().OfType<GameplayScreen>().Single();
+            Assert.Equal("Bob", Harness.Get<string>(screen, "Player1Tag"));
+
+            screen.HandleInput(Harness.Pad(PlayerIndex.One, Buttons.Y));
+            Assert.Equal(RPS.Null, Harness.Get<RPS>(screen, "Player1"));
+            screen.HandleInput(Harness.Pad(PlayerIndex.Two, Buttons.Y));
+            Assert.Equal(RPS.Paper, Harness.Get<RPS>(screen, "Player1"));
+        }
     }
 }
