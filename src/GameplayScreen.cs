@@ -423,9 +423,8 @@ namespace RPS_SuperXtremeHDRemix
                 {
                     if (selectP1 == false)
                     {
-                        // PlayerIndex runs from One to Four as values 0 to 3, so this loop scans
-                        // all four pads.
-                        for (PlayerIndex i = (PlayerIndex)0; i <= (PlayerIndex)3; i++)
+                        // This loop scans all four pads.
+                        for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                         {
                             GamePadState currentGamePadState = GamePad.GetState(i);
                             GamePadButtons buttons = currentGamePadState.Buttons;
@@ -451,7 +450,7 @@ namespace RPS_SuperXtremeHDRemix
                     }
                     else if (selectP2 == false)
                     {
-                        for (PlayerIndex i = (PlayerIndex)0; i <= (PlayerIndex)3; i++)
+                        for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                         {
                             if (i != player1index)
                             {
@@ -509,9 +508,7 @@ namespace RPS_SuperXtremeHDRemix
                         // values 0..98 split evenly and 99 adds one extra Rock.
                         Player2 = (RPS)((int)((random.NextDouble() * 100)) % 3);
 
-                        // Comparing with 0 relies on Rock being the enum member whose value is 0,
-                        // the same value the modulo above produces for a rock pick.
-                        if (Player2 == 0)
+                        if (Player2 == RPS.Rock)
                         {
                             player2cur = player2rock;
                         }
@@ -702,7 +699,7 @@ namespace RPS_SuperXtremeHDRemix
 
                     }
 
-                    else if (Player1 == 0 && Player2 == RPS.Scissors)
+                    else if (Player1 == RPS.Rock && Player2 == RPS.Scissors)
                     {
 
                         Winner = Player1Tag.ToString() + " Wins!";
