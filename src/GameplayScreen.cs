@@ -163,7 +163,7 @@ namespace RPS_SuperXtremeHDRemix
         {
             // In a network session the screen keeps updating while a menu covers it, because play
             // must go on for the remote player; otherwise the base rule applies.
-            get { return networkSession != null ? (true && !IsExiting) : base.IsActive; }
+            get { return networkSession != null ? !IsExiting : base.IsActive; }
         }
 
 
@@ -197,8 +197,7 @@ namespace RPS_SuperXtremeHDRemix
             ScreenManager.nextgamesong = ScreenManager.gamemusic;
             
             // Next(1, 5) returns 1 to 4, matching the four "BackgroundN" assets.
-            int temp1 = random.Next(1, 5);
-            backgroundTexture = content.Load<Texture2D>("Background" + temp1.ToString());
+            backgroundTexture = content.Load<Texture2D>("Background" + random.Next(1, 5));
 
             //Load Background for later changing
             BackGrounds.Add(content.Load<Texture2D>("Background1"));
@@ -567,14 +566,9 @@ namespace RPS_SuperXtremeHDRemix
                             // because we already know what we just did.
                             if (!sender.IsLocal)
                             {
-                                string Player2_curpick;
-                                Player2_curpick = sender.Tag as string;
-
-                                // This overwrites the Tag value read just above, so only the
-                                // string from the packet decides the remote hand. Reads must
-                                // follow the exact order the sender wrote: hand string, then pick
-                                // state.
-                                Player2_curpick = packetReader.ReadString();
+                                // Reads must follow the exact order the sender wrote: hand string,
+                                // then pick state.
+                                string Player2_curpick = packetReader.ReadString();
                                 PickState2 = packetReader.ReadBoolean();
 
                                 
@@ -1218,16 +1212,16 @@ namespace RPS_SuperXtremeHDRemix
 
             if (Player1Pic != null)
             {
-                spriteBatch.Draw(Player1Pic, new Rectangle((viewport.Width / 4) - 50, (int)((float)viewport.Height * .79f) , 100, 100), Color.White);
-                spriteBatch.DrawString(gameFont, Player1Tag, new Vector2(viewport.Width / 4 - p1off, (float)viewport.Height * .69f), Color.White);
+                spriteBatch.Draw(Player1Pic, new Rectangle((viewport.Width / 4) - 50, (int)(viewport.Height * .79f) , 100, 100), Color.White);
+                spriteBatch.DrawString(gameFont, Player1Tag, new Vector2(viewport.Width / 4 - p1off, viewport.Height * .69f), Color.White);
 
 
             }
 
             if (Player2Pic != null)
             {
-                spriteBatch.Draw(Player2Pic, new Rectangle((viewport.Width / 4) + viewport.Width / 2 - 50, (int)((float)viewport.Height * .79f), 100, 100), Color.White);
-                spriteBatch.DrawString(gameFont, Player2Tag, new Vector2((viewport.Width / 4) + viewport.Width / 2 - p2off, (float)viewport.Height * .69f), Color.White);
+                spriteBatch.Draw(Player2Pic, new Rectangle((viewport.Width / 4) + viewport.Width / 2 - 50, (int)(viewport.Height * .79f), 100, 100), Color.White);
+                spriteBatch.DrawString(gameFont, Player2Tag, new Vector2((viewport.Width / 4) + viewport.Width / 2 - p2off, viewport.Height * .69f), Color.White);
             }
 
             if (drawwait == true)
@@ -1258,7 +1252,7 @@ namespace RPS_SuperXtremeHDRemix
             if (TransitionPosition > 0.0)
             {
                 // TransitionAlpha is a byte, so 255 minus it stays within 0 to 255.
-                ScreenManager.FadeBackBufferToBlack((((int)255) - TransitionAlpha));
+                ScreenManager.FadeBackBufferToBlack(255 - TransitionAlpha);
             }
         }
 
