@@ -934,9 +934,9 @@ namespace RPS_SuperXtremeHDRemix
 
 
 
-                // In the same frame X both picks Rock and counts as windowkey; that value is only
-                // stored in wasselectedRoundsPressed.
-                bool windowkey = gamePadState.IsButtonDown(Buttons.X) || keyboardState.IsKeyDown(Keys.Enter);
+                // In the same frame X both picks Rock and counts as selectRoundsPressed; that value
+                // is only stored in wasselectedRoundsPressed.
+                bool selectRoundsPressed = gamePadState.IsButtonDown(Buttons.X) || keyboardState.IsKeyDown(Keys.Enter);
 
 
 
@@ -1067,7 +1067,7 @@ namespace RPS_SuperXtremeHDRemix
                 }
                 wasConintuePressed = Continue;
 
-                wasselectedRoundsPressed = windowkey;
+                wasselectedRoundsPressed = selectRoundsPressed;
 
             }
             return true;

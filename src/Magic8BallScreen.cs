@@ -176,7 +176,7 @@ namespace RPS_SuperXtremeHDRemix
             exitMenuEntry = new MenuEntry("Back", Color.Red, Color.White, BPos);
 
             startMenuEntry.Selected += startMenuEntrySelected;
-            exitMenuEntry.Selected += ConfirmExitMessageBoxAccepted;
+            exitMenuEntry.Selected += exitMenuEntrySelected;
 
             MenuEntries.Add(startMenuEntry);
             MenuEntries.Add(exitMenuEntry);
@@ -213,7 +213,7 @@ namespace RPS_SuperXtremeHDRemix
         /// Handler for the Back entry. It clears the pad's rumble and loads a fresh main menu for
         /// the player who chose it.
         /// </summary>
-        void ConfirmExitMessageBoxAccepted(object sender, PlayerIndexEventArgs e)
+        void exitMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
 
             GamePad.SetVibration(e.PlayerIndex, 0.0f, 0.0f);
